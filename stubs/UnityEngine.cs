@@ -132,7 +132,7 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        public float radius = 0.5f;
+        public float radius;
     }
 
     public struct RaycastHit
@@ -245,7 +245,7 @@ namespace UnityEngine
         public static int width, height;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {
