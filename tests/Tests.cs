@@ -111,10 +111,10 @@ public class DamageManagerTests
         Assert.False(race.car);
         Assert.Null(GameObject.FindGameObjectWithTag("Car"));
         Assert.Equal(race.car.transform.position.z, GameObject.Find("Explosion(Clone)").transform.position.z);
-        int sounds = GameObject.scene.Count;
+        int objects = GameObject.scene.Count;
         race.damage.ApplyDamage(40);
         Assert.Equal(-20, race.damage.HP);
-        Assert.Equal(sounds, GameObject.scene.Count);
+        Assert.Equal(objects, GameObject.scene.Count);
     }
 
     [Fact]
@@ -213,6 +213,7 @@ public class GasScriptTests
     public void SwitchSteersByTiltAndTurnsTheControlOff()
     {
         Input.acceleration = new Vector3(0.1f, 0, 0);
+        mobileDirection._egim = 0;
         var race = Scene.Started();
         race.controls.Switch();
         Input.acceleration = new Vector3(0.4f, 0, 0);
