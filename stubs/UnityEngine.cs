@@ -142,7 +142,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        // Casts against the sphere colliders of the scene; a sphere around the origin is not hit.
+        // Casts against the sphere colliders of the scene; a sphere that holds the ray's origin is not hit.
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = default(RaycastHit);
