@@ -42,7 +42,7 @@ public class AIPath : MonoBehaviour
         {
             path.Add(path_obj);
         }
-        for (int i = 0; i < path.length - 1; i++)
+        for (int i = 0; i < path.length; i++)
         {
             var pathNode = path[i] as Transform;
             var vector = pathNode.position;

@@ -80,7 +80,7 @@ public class AIPathTests
     }
 
     [Theory]
-    [InlineData(true, 3)]
+    [InlineData(true, 4)]
     [InlineData(false, 0)]
     public void DrawsThePathOnlyWithGizmosOn(bool drawGizmos, int count)
     {
