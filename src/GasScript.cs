@@ -47,118 +47,102 @@ public class GasScript : MonoBehaviour
         // pixelInset returns a Rect struct by value, so each edit must be written back or it is
         // lost.
         Rect pixelInset = gasPedal.guiTexture.pixelInset;
-        float @float2;
-        pixelInset.width = @float2 = wit;
+        pixelInset.width = wit;
         Rect rect2;
         gasPedal.guiTexture.pixelInset = rect2 = pixelInset;
         //X position 
         int wit2 = -(Screen.width / 10) / 2;
         Rect pixelInset2 = gasPedal.guiTexture.pixelInset;
-        float float3;
-        pixelInset2.x = float3 = wit2;
+        pixelInset2.x = wit2;
         Rect rect3;
         gasPedal.guiTexture.pixelInset = rect3 = pixelInset2;
 
         //Button height
         int wit3 = Screen.width / 10;
         Rect pixelInset3 = gasPedal.guiTexture.pixelInset;
-        float float4;
-        pixelInset3.height = float4 = wit3;
+        pixelInset3.height = wit3;
         Rect rect4;
         gasPedal.guiTexture.pixelInset = rect4 = pixelInset3;
         //Y position 
         int wit4 = -(Screen.width / 10) / 2;
         Rect pixelInset4 = gasPedal.guiTexture.pixelInset;
-        float float5;
-        pixelInset4.y = float5 = wit4;
+        pixelInset4.y = wit4;
         Rect rect5;
         gasPedal.guiTexture.pixelInset = rect5 = pixelInset4;
         //FREN
         int wit5 = Screen.width / 10;
         Rect pixelInset5 = frenPedal.guiTexture.pixelInset;
-        float float6;
-        pixelInset5.width = float6 = wit5;
+        pixelInset5.width = wit5;
         Rect rect6;
         frenPedal.guiTexture.pixelInset = rect6 = pixelInset5;
         //X position 
         int wit6 = -(Screen.width / 10) / 2;
         Rect pixelInset6 = frenPedal.guiTexture.pixelInset;
-        float float7;
-        pixelInset6.x = float7 = wit6;
+        pixelInset6.x = wit6;
         Rect rect7;
         frenPedal.guiTexture.pixelInset = rect7 = pixelInset6;
 
         //Button height
         int wit7 = Screen.width / 10;
         Rect pixelInset7 = frenPedal.guiTexture.pixelInset;
-        float float8;
-        pixelInset7.height = float8 = wit7;
+        pixelInset7.height = wit7;
         Rect rect8;
         frenPedal.guiTexture.pixelInset = rect8 = pixelInset7;
         //Y position 
         int wit8 = -(Screen.width / 10) / 2;
         Rect pixelInset8 = frenPedal.guiTexture.pixelInset;
-        float float9;
-        pixelInset8.y = float9 = wit8;
+        pixelInset8.y = wit8;
         Rect rect9;
         frenPedal.guiTexture.pixelInset = rect9 = pixelInset8;
         //HANDBREAK
         int wit9 = Screen.width / 5;
         Rect pixelInset9 = handBrakeTexture.guiTexture.pixelInset;
-        float float10;
-        pixelInset9.width = float10 = wit9;
+        pixelInset9.width = wit9;
         Rect rect10;
         handBrakeTexture.guiTexture.pixelInset = rect10 = pixelInset9;
         //X position 
         int wit10 = -(Screen.width / 5) / 2;
         Rect pixelInset10 = handBrakeTexture.guiTexture.pixelInset;
-        float float11;
-        pixelInset10.x = float11 = wit10;
+        pixelInset10.x = wit10;
         Rect rect11;
         handBrakeTexture.guiTexture.pixelInset = rect11 = pixelInset10;
 
         //Button height
         int wit11 = Screen.width / 5;
         Rect pixelInset11 = handBrakeTexture.guiTexture.pixelInset;
-        float float12;
-        pixelInset11.height = float12 = wit11;
+        pixelInset11.height = wit11;
         Rect rect12;
         handBrakeTexture.guiTexture.pixelInset = rect12 = pixelInset11;
         //Y position 
         int wit12 = -(Screen.width / 5) / 2;
         Rect pixelInset12 = handBrakeTexture.guiTexture.pixelInset;
-        float float13;
-        pixelInset12.y = float13 = wit12;
+        pixelInset12.y = wit12;
         Rect rect13;
         handBrakeTexture.guiTexture.pixelInset = rect13 = pixelInset12;
 
         //Boost
         int wit13 = Screen.width / 10;
         Rect pixelInset13 = boostButton.guiTexture.pixelInset;
-        float float14;
-        pixelInset13.width = float14 = wit13;
+        pixelInset13.width = wit13;
         Rect rect14;
         boostButton.guiTexture.pixelInset = rect14 = pixelInset13;
         //X position 
         int wit14 = -(Screen.width / 10) / 2;
         Rect pixelInset14 = boostButton.guiTexture.pixelInset;
-        float float15;
-        pixelInset14.x = float15 = wit14;
+        pixelInset14.x = wit14;
         Rect rect15;
         boostButton.guiTexture.pixelInset = rect15 = pixelInset14;
 
         //Button height
         int wit15 = Screen.width / 10;
         Rect pixelInset15 = boostButton.guiTexture.pixelInset;
-        float float16;
-        pixelInset15.height = float16 = wit15;
+        pixelInset15.height = wit15;
         Rect rect16;
         boostButton.guiTexture.pixelInset = rect16 = pixelInset15;
         //Y position 
         int wit16 = -(Screen.width / 10) / 2;
         Rect pixelInset16 = boostButton.guiTexture.pixelInset;
-        float float17;
-        pixelInset16.y = float17 = wit16;
+        pixelInset16.y = wit16;
         Rect rect17;
         boostButton.guiTexture.pixelInset = rect17 = pixelInset16;
     }
