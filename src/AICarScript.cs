@@ -36,7 +36,7 @@ public class AICarScript : MonoBehaviour
     public static float ebrakeInput;
     public AICarScript()
     {
-        maxSteer = (float)15.0;
+        maxSteer = 15.0f;
         distFromPath = 20;
         pointTag = "Waypoint";
     }
@@ -75,12 +75,12 @@ public class AICarScript : MonoBehaviour
 
     public virtual void GetSteer()
     {
-        var transform = path[currentPathObj] as Transform;
-        var vector = this.transform.InverseTransformPoint(new Vector3(transform.position.x, transform.position.y, transform.position.z));
+        var pathNode = path[currentPathObj] as Transform;
+        var vector = transform.InverseTransformPoint(pathNode.position);
         // This is the sine of the angle to the waypoint, so it stays within ±maxSteer. For a point
         // 10 units right and 10 ahead: 15 * 10/14.14 ≈ 10.6.
         newSteer = maxSteer * (vector.x / vector.magnitude);
-        distance = UnityEngine.Vector3.Distance(this.transform.position, transform.transform.position);
+        distance = Vector3.Distance(transform.position, pathNode.position);
         // The car moves on once it is within distFromPath units. In random mode any index can come
         // next, including 0.
         if (!(vector.magnitude > distFromPath))
@@ -98,7 +98,7 @@ public class AICarScript : MonoBehaviour
     {
         // Only the forward and sideways parts of the velocity count; vertical motion is ignored.
         // Moving 10 units/s forward gives 28.6.
-        currentSpeed = new Vector2(Vector3.Dot(rigidbody.velocity, this.transform.forward), Vector3.Dot(rigidbody.velocity, this.transform.right)).magnitude * (float)2.86;
+        currentSpeed = new Vector2(Vector3.Dot(rigidbody.velocity, transform.forward), Vector3.Dot(rigidbody.velocity, transform.right)).magnitude * 2.86f;
     }
 
     public virtual void SetBrake()
@@ -111,7 +111,6 @@ public class AICarScript : MonoBehaviour
     {
         RaycastHit hit = default(RaycastHit);
         bool onGround = default(bool);
-        float distance = default(float);
         Vector3 forward = sensor.TransformDirection(Vector3.forward);
         if (UnityEngine.Physics.Raycast(sensor.position, forward, out hit, Reach))
             onGround = true;
@@ -119,7 +118,7 @@ public class AICarScript : MonoBehaviour
             onGround = false;
         // This is the midpoint of hit.distance and -0.5, i.e. (d - 0.5) / 2. A hit at 4 gives
         // 1.75. On a miss hit.distance is 0, which gives -0.25.
-        hitDis = Mathf.Lerp(hit.distance, -(float)0.5, (float)0.5);
+        hitDis = Mathf.Lerp(hit.distance, -0.5f, 0.5f);
         return onGround;
     }
 

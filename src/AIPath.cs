@@ -45,13 +45,13 @@ public class AIPath : MonoBehaviour
         for (int i = 0; i < path.length; i++)
         {
             var pathNode = path[i] as Transform;
-            var vector = pathNode.position;
+            var position = pathNode.position;
             if (i > 0)
             {
-                var transform2 = path[i - 1] as Transform;
-                var vector2 = transform2.position;
-                Gizmos.DrawLine(vector2, vector);
-                Gizmos.DrawWireSphere(vector, (float)0.5);
+                var previousNode = path[i - 1] as Transform;
+                var previousPosition = previousNode.position;
+                Gizmos.DrawLine(previousPosition, position);
+                Gizmos.DrawWireSphere(position, 0.5f);
             }
         }
     }
