@@ -15,17 +15,16 @@ public class DamageManager : MonoBehaviour
 
     public virtual void ApplyDamage(int damage)
     {
-        var self = this;
         // After death HP is negative, so later hits do nothing. A hit that leaves HP at exactly 0
         // still runs.
         if (HP < 0)
             return;
-        if (((Array)HitSound).Length > 0)
-            AudioSource.PlayClipAtPoint(HitSound[UnityEngine.Random.Range(0, ((Array)HitSound).Length)], transform.position);
+        if (HitSound.Length > 0)
+            AudioSource.PlayClipAtPoint(HitSound[UnityEngine.Random.Range(0, HitSound.Length)], transform.position);
         HP -= damage;
         // With 100 HP, three hits of 40 leave -20 and destroy the object.
         if (HP <= 0)
-            self.Dead();
+            Dead();
     }
 
     private void Dead()

@@ -12,7 +12,7 @@ public class FPS : MonoBehaviour
     public UIPanel background;
     public FPS()
     {
-        updateInterval = (float)0.5;
+        updateInterval = 0.5f;
     }
 
     public virtual void Start()
@@ -29,11 +29,11 @@ public class FPS : MonoBehaviour
         frames++;
         if (!(timeleft > 0)) {
             if (!(accum / frames >= 5))
-                background.alpha = (float)1;
+                background.alpha = 1;
             else
-                background.alpha = (float)0;
+                background.alpha = 0;
             timeleft = updateInterval;
-            accum = (float)0;
+            accum = 0;
             frames = 0;
         }
     }

@@ -12,7 +12,7 @@ public class LookAtFromPos : MonoBehaviour
     public float positionY;
     public LookAtFromPos()
     {
-        damping = (float)6.0;
+        damping = 6.0f;
         positionZ = -10;
         positionY = 2;
     }
